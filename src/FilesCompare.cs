@@ -19,12 +19,14 @@ public class FilesCompare : ScriptableObject
     public List<FileToCompareInfo> filesNeedToCopy = new List<FileToCompareInfo>();
 
     /// <summary>
-    /// The context menu item cannot pass the two path arguments, so the same-named fields are not
-    /// used here; callers must pass both folders.
+    /// Compares folderToCompareFiles1 with folderToCompareFiles2, replacing the results of an
+    /// earlier run.
     /// </summary>
     [ContextMenu(nameof(FillFilesToCompare))]
-    public void FillFilesToCompare(string folderToCompareFiles1, string folderToCompareFiles2)
+    public void FillFilesToCompare()
     {
+        filesToCompares.Clear();
+        filesNeedToCopy.Clear();
         // Both listings are top-level only; a missing folder throws DirectoryNotFoundException
         // before anything is added.
         string[] filesInFolder1 = Directory.GetFiles(folderToCompareFiles1);
@@ -39,6 +41,7 @@ public class FilesCompare : ScriptableObject
             fc.fileToCompareInfo1.path = fileInfo.FullName;
             fc.fileToCompareInfo1.size = fileInfo.Length;
             fc.fileToCompareInfo1.hash = CalculateMD5(fileInfo.FullName);
+            filesToCompares.Add(fc);
             // Pairing is by exact file name, case-sensitive, so "A.dll" and "a.dll" count as
             // unpaired.
             string pairFile = filesInFolder2.FirstOrDefault(x => Path.GetFileName(file) == Path.GetFileName(x));
@@ -56,8 +59,8 @@ public class FilesCompare : ScriptableObject
                 fc.ComareFileSize();
                 if(fc.hashEquals == true)
                 {
-                    // Only identical files are kept, taking the folder-2 copy; files whose hashes
-                    // differ are dropped and not kept in filesToCompares.
+                    // Only identical files are collected, taking the folder-2 copy; files whose
+                    // hashes differ are not.
                     filesNeedToCopy.Add(fc.fileToCompareInfo2);
                 }
             }
@@ -82,9 +85,8 @@ public class FilesCompare : ScriptableObject
                 fc.fileToCompareInfo1.size = fileInfo.Length;
                 fc.fileToCompareInfo1.hash = CalculateMD5(fileInfo.FullName);
                 fc.noPair = true;
+                filesToCompares.Add(fc);
 
-                // Entries accumulate across runs; the list is never cleared, so repeat runs add
-                // duplicates.
                 filesNeedToCopy.Add(fc.fileToCompareInfo1);
             }
         }
@@ -124,11 +126,7 @@ public class FileToCompareInfo
 {
     public string name;
     public string path;
-    /// <summary>
-    /// Stored as float, so lengths above 2^24 bytes (about 16 MB) lose precision and close sizes
-    /// may compare equal.
-    /// </summary>
-    public float size;
+    public long size;
     public string hash;
 
 }
