@@ -182,9 +182,7 @@ public class SwitchVersion : MonoBehaviour
         string text = "version:" + version.ToString().ToLower();
         using (StreamWriter sw = new StreamWriter(path, false))
         {
-            // The asynchronous write runs inside a using block that disposes the writer without
-            // awaiting it.
-            sw.WriteLineAsync(text);
+            sw.WriteLine(text);
         }
     }
     public POVersion GetVersion()
