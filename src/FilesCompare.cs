@@ -55,8 +55,8 @@ public class FilesCompare : ScriptableObject
 
                 // Size is compared for display only; only the hash decides whether the file is
                 // collected.
-                fc.ComareFileHash();
-                fc.ComareFileSize();
+                fc.CompareFileHash();
+                fc.CompareFileSize();
                 if(fc.hashEquals == true)
                 {
                     // Only identical files are collected, taking the folder-2 copy; files whose
@@ -146,7 +146,7 @@ public class FilesToCompare
     /// Returns false for unpaired entries without touching hashEquals, which then keeps its
     /// previous value.
     /// </summary>
-    public bool ComareFileHash()
+    public bool CompareFileHash()
     {
         if (noPair)
         {
@@ -156,7 +156,7 @@ public class FilesToCompare
         return hashEquals;
     }
 
-    public bool ComareFileSize()
+    public bool CompareFileSize()
     {
         if (noPair)
         {
