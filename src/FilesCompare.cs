@@ -57,7 +57,7 @@ public class FilesCompare : ScriptableObject
                 // collected.
                 fc.CompareFileHash();
                 fc.CompareFileSize();
-                if(fc.hashEquals == true)
+                if(fc.hashEquals)
                 {
                     // Only identical files are collected, taking the folder-2 copy; files whose
                     // hashes differ are not.
