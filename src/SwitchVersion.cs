@@ -155,12 +155,12 @@ public class SwitchVersion : MonoBehaviour
     /// </summary>
     public void MoveFiles(string oldPath, string newPath, string extension = null)
     {
-        var files1 = new DirectoryInfo(oldPath).GetFiles();
+        var files = new DirectoryInfo(oldPath).GetFiles();
         if (!Directory.Exists(newPath))
         {
             Directory.CreateDirectory(newPath);
         }
-        foreach (var file in files1)
+        foreach (var file in files)
         {
             Debug.Log(file.Name + "::" + file.Extension);
             if (string.IsNullOrEmpty(extension) || file.Extension == extension)
